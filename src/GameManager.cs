@@ -520,7 +520,7 @@ public class GameManager : MonoBehaviour
         return (long)(instance.GetCurTime().AddHours(-6).Subtract(epoch)).TotalSeconds;
     }
 
-    public static string GetCountdownFromSeconds(long secs, bool showHour)
+    public static string GetCountdownFromSeconds(long secs, bool showHour = false)
     {
         string GetSecondCount = "", // d formate
             GetHoursCount = "",     // hh formate

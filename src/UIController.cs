@@ -191,7 +191,7 @@ public class UIController : MonoBehaviour
             // This call runs on every tick before the state checks, so the per-state calls below
             // repeat it.
             SetMatchCountDownText(ChallengeInfo.STARTDATE);
-            if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.NOT_ASSIGNED) {
+            if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.ISSUED) {
                 SetMatchCountDownText(ChallengeInfo.STARTDATE);
             } else if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.WAITING) {
                 SetMatchCountDownText(ChallengeInfo.STARTDATE);
@@ -210,13 +210,13 @@ public class UIController : MonoBehaviour
         } else if (SceneManager.GetActiveScene().name == "LoginScene" && !ChallengeInfo.MYPlayer.NATCHAMP) {
             if (TourneyInfo.STATUS == TourneyInfo.TourneyStatus.LIVE) {
                 if (ChallengeInfo.MYPlayer.JOIN && !ChallengeInfo.MYPlayer.OUT) {
-                    if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.NOT_ASSIGNED) {
+                    if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.ISSUED) {
                         SetMatchTimeText(ChallengeInfo.EXPDATE);
                     } else if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.WAITING) {
                         SetMatchTimeText(ChallengeInfo.EXPDATE);
                     }
                 }
-            } else if (TourneyInfo.STATUS == TourneyInfo.TourneyStatus.WAITING) {
+            } else if (TourneyInfo.STATUS == TourneyInfo.TourneyStatus.OPEN) {
                 tourneyTime = TourneyInfo.LIVETIME;
                 // LIVETIME and the current epoch time must use the same units for the
                 // remaining-time count to be right.
@@ -270,7 +270,7 @@ public class UIController : MonoBehaviour
                     } else {
                         SetMainPanelInfoMsg("Tournament is live.");
                         btnMainPanelPlayTourney.interactable = true;
-                        if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.NOT_ASSIGNED) {
+                        if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.ISSUED) {
                             btnChalPlay.interactable = false;
                             SetPlayerNames();
                         } else if (ChallengeInfo.STATE == ChallengeInfo.ChallengeState.WAITING) {
@@ -305,7 +305,7 @@ public class UIController : MonoBehaviour
                 } else {
                     SetMainPanelInfoMsg("Sorry, the registration period is over.");
                 }
-            } else if (TourneyInfo.STATUS == TourneyInfo.TourneyStatus.WAITING) {
+            } else if (TourneyInfo.STATUS == TourneyInfo.TourneyStatus.OPEN) {
                 if (!ChallengeInfo.MYPlayer.JOIN) {
                     btnMainPanelPlayTourney.interactable = false;
                     btnChalPlay.interactable = false;
@@ -840,11 +840,12 @@ public class UIController : MonoBehaviour
         }
     }
     public void SetTurnTimerText(long whiteTimer, long blackTimer) {
-        // Caps a turn deadline at the match end so the turn clock never shows more than the match
-        // has left. Because of the else-if, only one of the two deadlines is capped per call.
+        // Caps each turn deadline at the match end so the turn clock never shows more than the match
+        // has left.
         if (whiteTimer > ChallengeInfo.ENDDATE) {
             whiteTimer = ChallengeInfo.ENDDATE;
-        } else if (blackTimer > ChallengeInfo.ENDDATE) {
+        }
+        if (blackTimer > ChallengeInfo.ENDDATE) {
             blackTimer = ChallengeInfo.ENDDATE;
         }
         // Both timers are absolute epoch times, so the remaining time is the deadline minus now,
