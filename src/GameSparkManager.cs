@@ -157,6 +157,11 @@ public class GameSparkManager : MonoBehaviour
             }
 
             SetLatestData(response.ScriptData);
+            GameManager.instance.uiControl.SetPlayerNames();
+            if (!string.IsNullOrEmpty(ChallengeInfo.ENEMYPLAYER.NAME))
+            {
+                GameManager.instance.uiControl.showPlayerNameAnim();
+            }
 
             if (GameManager.instance.uiControl.IsCurrentScene("LoginScene"))
             {

@@ -70,11 +70,8 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>() where T : Component
-        {
-            T found = components.OfType<T>().FirstOrDefault();
-            return found ?? AddComponent<T>();
-        }
+        public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+        internal Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType) ?? AddComponent(type); }
     }
 
     public class Component : Object
