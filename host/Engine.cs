@@ -190,7 +190,7 @@ public partial class Engine
         go = objects[name] = new GameObject(name);
         string holder;
         go.transform.SetParent(layout.TryGetValue(name, out holder) ? Place(holder, script, objects).transform : script.transform);
-        go.SetActive(!name.EndsWith("Panel") || name.Contains("DeadPcs"));
+        go.SetActive((!name.EndsWith("Panel") || name.Contains("DeadPcs")) && name != "btnCertificate");
         return go;
     }
     #endregion

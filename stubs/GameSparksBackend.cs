@@ -13,7 +13,7 @@ using GameSparks.Api.Messages;
 internal static class GameSparksBackend
 {
     static readonly string[] timeKeys = { "LIVETIME", "EXPDATE", "STARTDATE", "ENDDATE", "whiteTime", "blackTime" };
-    static JObject world;
+    internal static JObject world;
     static long loadedAt;
     static string userId;
 
