@@ -77,7 +77,7 @@ sealed class Run : IDisposable
 
     public bool Logged(string line)
     {
-        lock (Debug.lines) return Debug.lines.Contains(line);
+        lock (Debug.lines) return Debug.lines.Exists(l => l.StartsWith(line));
     }
 
     public void Dispose()
