@@ -124,15 +124,9 @@ namespace GameSparks.Api.Responses
         public GSData ScriptData { get { return new GSData(json["scriptData"] as JObject); } }
     }
 
-    public class AuthenticationResponse : GSResponse
-    {
-        public string UserId { get { return (string)json["userId"]; } }
-    }
+    public class AuthenticationResponse : GSResponse { }
 
-    public class RegistrationResponse : GSResponse
-    {
-        public string UserId { get { return (string)json["userId"]; } }
-    }
+    public class RegistrationResponse : GSResponse { }
 
     public class LogEventResponse : GSResponse { }
 
@@ -161,11 +155,10 @@ namespace GameSparks.Api.Messages
     {
         public static Action<ScriptMessage> Listener;
         public string ExtCode { get; private set; }
-        public GSData Data { get; private set; }
 
-        internal static void Push(string extCode, JObject data)
+        internal static void Push(string extCode)
         {
-            GS.Reply(() => { if (Listener != null) Listener(new ScriptMessage { ExtCode = extCode, Data = new GSData(data) }); });
+            GS.Reply(() => { if (Listener != null) Listener(new ScriptMessage { ExtCode = extCode }); });
         }
     }
 }

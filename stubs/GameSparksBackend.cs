@@ -34,7 +34,7 @@ internal static class GameSparksBackend
     internal static void Load(string file)
     {
         Use(File.ReadAllText(file));
-        ScriptMessage.Push("DATA_CHANGED", new JObject());
+        ScriptMessage.Push("DATA_CHANGED");
     }
 
     static void Use(string json)
