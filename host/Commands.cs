@@ -112,7 +112,8 @@ public partial class Engine
             if (c is Text) screen.Append(" text=\"").Append(((Text)c).text.Replace("\n", "\\n")).Append('"');
             if (c is Text && ((Text)c).color.ToString() != Color.white.ToString()) screen.Append(" color=").Append(((Text)c).color);
             if (c is InputField) screen.Append(" input=\"").Append(((InputField)c).text).Append('"');
-            if (c is Dropdown) screen.Append(" choice=").Append(((Dropdown)c).value);
+            Dropdown d = c as Dropdown;
+            if (d != null) screen.Append(" choice=\"").Append(d.value < d.options.Count ? d.options[d.value].text : "").Append('"');
             if (c is Toggle) screen.Append(" on=").Append(((Toggle)c).isOn);
             if (c is Selectable && !((Selectable)c).interactable) screen.Append(" (disabled)");
             if (c is Button) screen.Append(" [button]");
