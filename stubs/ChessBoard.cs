@@ -48,7 +48,6 @@ public class cgBoard
 public class cgChessBoardScript : MonoBehaviour
 {
     public bool whiteTurnToMove, playerCanMove;
-    public bool gameOver;
 
     void Awake()
     {
@@ -57,7 +56,6 @@ public class cgChessBoardScript : MonoBehaviour
 
     public void StartMulti()
     {
-        gameOver = false;
         whiteTurnToMove = true;
         playerCanMove = GameSparkManager.instance.isWhite;
         GameManager.instance.uiControl.SetLocalPlayerColors(GameSparkManager.instance.isWhite);
@@ -66,14 +64,12 @@ public class cgChessBoardScript : MonoBehaviour
 
     public void HardcoreGameOver(string msg)
     {
-        gameOver = true;
         playerCanMove = false;
         Debug.Log("Game over: " + msg);
     }
 
     public void HardcoreGameOver_2(string msg, int won)
     {
-        gameOver = true;
         playerCanMove = false;
         Debug.Log("Game over (won " + won + "): " + msg);
     }

@@ -68,14 +68,14 @@ internal static class GameSparksBackend
                 if (player == null) return Error("DETAILS", "UNRECOGNISED");
                 if ((string)player["PASSWORD"] != (string)request["password"]) return Error("DETAILS", "WRONG_PASSWORD");
                 userId = name;
-                return new JObject { ["userId"] = name };
+                return new JObject();
             case "Registration":
                 if (player != null) return Error("USERNAME", "TAKEN");
                 JObject scriptData = (JObject)request["scriptData"];
                 Players.Add(new JObject { ["ID"] = name, ["NAME"] = request["displayName"], ["PASSWORD"] = request["password"],
                     ["DISTRICT"] = scriptData["DISTRICT"], ["DIVISION"] = scriptData["DIVISION"] });
                 userId = name;
-                return new JObject { ["userId"] = name };
+                return new JObject();
         }
 
         JObject me = Player(userId);
@@ -150,7 +150,7 @@ internal static class GameSparksBackend
         foreach (JObject p in Players.OfType<JObject>().Where(p => field == null || (string)p[field] == place)
                      .OrderByDescending(p => (int?)p["POINT"] ?? 0).Take(entryCount))
         {
-            rows.Add(new JObject { ["rank"] = rows.Count + 1, ["userName"] = p["NAME"], ["userId"] = p["ID"], ["POINT"] = (int?)p["POINT"] ?? 0 });
+            rows.Add(new JObject { ["rank"] = rows.Count + 1, ["userName"] = p["NAME"], ["POINT"] = (int?)p["POINT"] ?? 0 });
         }
         return new JObject { ["data"] = rows };
     }
