@@ -20,7 +20,7 @@ public partial class Engine
     static readonly Dictionary<string, string> layout = new Dictionary<string, string>
     {
         ["existingUserID"] = "ExistingPanel", ["passInputField"] = "ExistingPanel", ["OTPCode"] = "OTPPanel",
-        ["newUserID"] = "RegPanel", ["displayName"] = "RegPanel", ["District"] = "RegPanel", ["distDDBoxText"] = "District",
+        ["newUserID"] = "RegPanel", ["rulesPanel"] = "RegPanel", ["displayName"] = "RegPanel", ["District"] = "RegPanel", ["distDDBoxText"] = "District",
         ["nameText"] = "MainPanel", ["districtText"] = "MainPanel", ["p1LvlText"] = "MainPanel", ["pointTextp1"] = "MainPanel",
         ["MainPanelInfo"] = "MainPanel", ["btnMainPanelPlayTourney"] = "MainPanel", ["btnCertificate"] = "MainPanel",
         ["matchInfoText"] = "NatTourPanel", ["matchCountText"] = "NatTourPanel", ["btnChalPlay"] = "NatTourPanel",
@@ -39,7 +39,7 @@ public partial class Engine
     {
         foreach (GameObject go in GameObject.all.ToList()) Object.Destroy(go);
         Coroutine.running.Clear();
-        PlayerPrefs.prefs.Clear();
+        PlayerPrefs.Load(null);
         Input.held.Clear();
         Application.quit = false;
         GS.Reset();
@@ -187,6 +187,7 @@ public partial class Engine
         if (objects.TryGetValue(name, out go)) return go;
         go = objects[name] = new GameObject(name);
         string holder;
+        if (name == "Agree") Place("rulesPanel", script, objects).transform.GetChild(1); // the rules panel's third child
         go.transform.SetParent(layout.TryGetValue(name, out holder) ? Place(holder, script, objects).transform : script.transform);
         go.SetActive((!name.EndsWith("Panel") || name.Contains("DeadPcs")) && name != "btnCertificate");
         return go;

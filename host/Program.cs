@@ -2,7 +2,9 @@
 // Commands come one a line on standard input (see README); frames run about thirty times a second.
 using System;
 using System.Collections.Concurrent;
+using System.IO;
 using System.Threading;
+using UnityEngine;
 
 public static class Program
 {
@@ -12,6 +14,7 @@ public static class Program
         {
             Environment.SetEnvironmentVariable("http_proxy", page.ProxyAddress);
             Engine engine = new Engine();
+            PlayerPrefs.Load(Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json"));
             BlockingCollection<string> lines = new BlockingCollection<string>();
             new Thread(() =>
             {

@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine's scripting API (UnityEngine and UnityEngine.SceneManagement): only the members
 // that the scripts in src/ call. It holds the engine's state; host/ runs the frames, coroutines and scenes on it.
 // A child or component that the scripts ask of a transform and that a scene would have held is made on demand.
+// PlayerPrefs last between runs in the file that the host names (host/ keeps one under its build output).
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -237,13 +239,25 @@ namespace UnityEngine
     }
 
     // Kept in memory for the run.
+    // Kept in a JSON file from one run to the next, as on a phone, when the host names one; else in memory.
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
+        static string file;
+
+        internal static void Load(string path)
+        {
+            file = path;
+            prefs.Clear();
+            if (path != null && File.Exists(path)) foreach (var p in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path))) prefs[p.Key] = p.Value;
+        }
+
+        static void Save() { if (file != null) File.WriteAllText(file, JsonConvert.SerializeObject(prefs)); }
+
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
         public static string GetString(string key) { string v; return prefs.TryGetValue(key, out v) ? v : string.Empty; }
-        public static void SetString(string key, string value) { prefs[key] = value; }
-        public static void DeleteAll() { prefs.Clear(); }
+        public static void SetString(string key, string value) { prefs[key] = value; Save(); }
+        public static void DeleteAll() { prefs.Clear(); Save(); }
     }
 
     public static class Debug

@@ -8,9 +8,9 @@ public class LoginTests
     {
         using (Run run = new Run())
         {
-            run.engine.Frames(1);
             PlayerPrefs.SetString("PUSH_ID", "P1");
             run.Started();
+            Assert.Equal("P1", GameManager.PUSH_ID);
             Assert.Equal(Run.Me, GameManager.MSISDN);
             Assert.True(run.UI.StartPanel.activeSelf);
             run.Until(() => run.Logged("Firebase Messaging Initialized"));
@@ -124,12 +124,15 @@ public class LoginTests
 
             run.Do("set UIController.Agree.isOn true", "tap UIController.OnSelectAgree");
             Assert.Equal("Continue", Run.Child(run.UI.btnAgree.gameObject, 0).text);
-            run.Do("set UIController.Agree.isOn false", "tap UIController.OnSelectAgree", "tap UIController.AgreeBtn");
+            run.Do("tap UIController.ShowRules");
+            Assert.False(run.UI.Agree.isOn);
+            run.Do("tap UIController.OnSelectAgree", "tap UIController.AgreeBtn");
             Assert.Equal("Back", Run.Child(run.UI.btnAgree.gameObject, 0).text);
             Assert.False(run.UI.rulesPanel.activeSelf);
 
             run.Do("tap UIController.ShowRules", "set UIController.Agree.isOn true", "tap UIController.AgreeBtn");
             run.Until(() => run.UI.MainPanel.activeSelf && ChallengeInfo.MYPlayer.ID == "8801899999999");
+            Assert.False(run.UI.rulesPanel.activeInHierarchy);
             Assert.Equal(("Nadia", "Comilla", "Chittagong", 1), (ChallengeInfo.MYPlayer.NAME, ChallengeInfo.MYPlayer.DISTRICT, ChallengeInfo.MYPlayer.DIVISION, ChallengeInfo.MYPlayer.LEVEL));
 
             GameSparkManager.instance.Registration("Again", Run.Me, "Dhaka");
