@@ -238,7 +238,6 @@ namespace UnityEngine
         public static void Quit() { quit = true; }
     }
 
-    // Kept in memory for the run.
     // Kept in a JSON file from one run to the next, as on a phone, when the host names one; else in memory.
     public static class PlayerPrefs
     {
@@ -249,7 +248,7 @@ namespace UnityEngine
         {
             file = path;
             prefs.Clear();
-            if (path != null && File.Exists(path)) foreach (var p in JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(path))) prefs[p.Key] = p.Value;
+            if (path != null && File.Exists(path)) JsonConvert.PopulateObject(File.ReadAllText(path), prefs);
         }
 
         static void Save() { if (file != null) File.WriteAllText(file, JsonConvert.SerializeObject(prefs)); }
