@@ -25,7 +25,7 @@ public partial class Engine
             {
                 case "set": Set(w[1], rest); break;
                 case "tap": Tap(w[1], w.Skip(2).ToArray()); break;
-                case "key": Input.held.Add(Enum.Parse<KeyCode>(w[1])); Frames(1); break;
+                case "key": Input.down.Add(Enum.Parse<KeyCode>(w[1])); Frames(1); break;
                 case "frames": Frames(int.Parse(w[1])); break;
                 case "pause": case "resume":
                     foreach (MonoBehaviour s in Scripts()) s.Send("OnApplicationPause", w[0] == "pause");

@@ -40,7 +40,7 @@ public partial class Engine
         foreach (GameObject go in GameObject.all.ToList()) Object.Destroy(go);
         Coroutine.running.Clear();
         PlayerPrefs.Load(null);
-        Input.held.Clear();
+        Input.down.Clear();
         Application.quit = false;
         GS.Reset();
         ScriptMessage.Listener = null;
@@ -70,7 +70,7 @@ public partial class Engine
         foreach (MonoBehaviour s in Scripts()) Run(() => s.Send("FixedUpdate"));
         StepCoroutines(false);
         StepCoroutines(true);
-        Input.held.Clear();
+        Input.down.Clear();
     }
 
     // Live scripts on active objects; each is checked again when its turn comes, as a script may destroy another.

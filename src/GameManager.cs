@@ -16,6 +16,7 @@ public class GameManager : MonoBehaviour
 
     public static GameManager instance;
     public DateTime serverDateTime;
+    private readonly object serverTimeLock = new object();
 
     public UIController uiControl;
     public GameObject Gamespark;
@@ -154,7 +155,7 @@ public class GameManager : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (uiControl.IsCurrentScene("LoginScene"))
             {
@@ -472,6 +473,11 @@ public class GameManager : MonoBehaviour
                             ConnectedToInternet = true;
                         }
 
+                        if (numberValidation(msisdn))
+                        {
+                            MSISDN = msisdn;
+                        }
+
                         if (uiControl.IsCurrentScene("LoginScene"))
                         {
                             uiControl.newUserID.text = msisdn;
@@ -492,25 +498,27 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            WWW www = new WWW("http://google.com");
-            yield return www;
-
-            if (www.error != null)
+            using (WWW www = new WWW("http://google.com"))
             {
-                if (ConnectedToInternet)
-                {
-                    ConnectedToInternet = false;
-                }
-            }
-            else
-            {
-                if (!ConnectedToInternet)
-                {
-                    ConnectedToInternet = true;
-                }
-            }
+                yield return www;
 
-            callback(ConnectedToInternet);
+                if (www.error != null)
+                {
+                    if (ConnectedToInternet)
+                    {
+                        ConnectedToInternet = false;
+                    }
+                }
+                else
+                {
+                    if (!ConnectedToInternet)
+                    {
+                        ConnectedToInternet = true;
+                    }
+                }
+
+                callback(ConnectedToInternet);
+            }
         }
     }
 
@@ -655,7 +663,10 @@ public class GameManager : MonoBehaviour
     public void SetServerTime(long serverTime)
     {
         DateTime localDate = epoch.AddSeconds(serverTime / 1000).AddHours(6);
-        serverDateTime = localDate;
+        lock (serverTimeLock)
+        {
+            serverDateTime = localDate;
+        }
         starTimerThread();
     }
 
@@ -676,12 +687,18 @@ public class GameManager : MonoBehaviour
 
     private void OnTimedEvent(object source, ElapsedEventArgs e)
     {
-        serverDateTime = serverDateTime.AddSeconds(1);
+        lock (serverTimeLock)
+        {
+            serverDateTime = serverDateTime.AddSeconds(1);
+        }
     }
 
     public DateTime GetCurTime()
     {
-        return serverDateTime;
+        lock (serverTimeLock)
+        {
+            return serverDateTime;
+        }
     }
     #endregion
 

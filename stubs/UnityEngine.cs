@@ -228,8 +228,8 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
     }
 
     public static class Application
