@@ -69,7 +69,7 @@ public class LoginTests
             run.Do("tap UIController.HideMessagePanel", "tap UIController.ExistingUser");
             Assert.True(run.UI.ExistingPanel.activeSelf);
             run.Do("tap UIController.AuthenticateBtn");
-            run.Until(() => run.UI.MainPanel.activeSelf);
+            run.Until(() => run.UI.MainPanel.activeSelf && ChallengeInfo.MYPlayer.ID == Run.Me);
             Assert.True(GameManager.instance.isAuthenticated && GameManager.instance.PrevLogin);
             Assert.Equal(("Rahim Uddin", "Dhaka", "Level: 3", "Point: 120"), (run.UI.nameText.text, run.UI.districtText.text, run.UI.p1LvlText.text, run.UI.pointTextp1.text));
             Assert.Equal(TourneyInfo.TourneyStatus.OPEN, TourneyInfo.STATUS);
