@@ -530,13 +530,13 @@ public class GameManager : MonoBehaviour
 
     public static string GetCountdownFromSeconds(long secs, bool showHour = false)
     {
-        string GetSecondCount = "", // d formate
+        string GetDayCount = "", // d formate
             GetHoursCount = "",     // hh formate
             GetMinCount = "",       // mm formate
             GetReadableSec = "";    //ss format
 
-        GetSecondCount = secs / 86400 > 0 ? (secs / 86400).ToString() + " day " : "";
-        GetSecondCount = secs / 86400 > 1 ? (secs / 86400).ToString() + " days " : GetSecondCount;
+        GetDayCount = secs / 86400 > 0 ? (secs / 86400).ToString() + " day " : "";
+        GetDayCount = secs / 86400 > 1 ? (secs / 86400).ToString() + " days " : GetDayCount;
 
         secs = secs % 86400;
 
@@ -552,7 +552,7 @@ public class GameManager : MonoBehaviour
 
         if (showHour)
         {
-            return GetSecondCount + GetHoursCount + GetMinCount + GetReadableSec; //Hour
+            return GetDayCount + GetHoursCount + GetMinCount + GetReadableSec; //Hour
         }
 
         return GetMinCount + GetReadableSec; //Minutes
@@ -563,10 +563,9 @@ public class GameManager : MonoBehaviour
         return epoch.AddSeconds(secs).AddHours(6).ToLongDateString() + " " + epoch.AddSeconds(secs).AddHours(6).ToLongTimeString();
     }
 
-    public static long GetSecondsToTicks(DateTime theTime)
+    public static long GetEpochSeconds(DateTime theTime)
     {
-        DateTime baseTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-        return (long)(theTime - baseTime).TotalSeconds;
+        return (long)(theTime - epoch).TotalSeconds;
     }
 
     #endregion
@@ -653,11 +652,7 @@ public class GameManager : MonoBehaviour
 
     public long getDateTime(long serverTime)
     {
-        DateTime dateTimessss = epoch.AddSeconds(serverTime / 1000);
-
-        long serverToClientLocalTime = GetSecondsToTicks(dateTimessss);
-
-        return serverToClientLocalTime;
+        return GetEpochSeconds(epoch.AddSeconds(serverTime / 1000));
     }
 
     public void SetServerTime(long serverTime)
@@ -667,10 +662,10 @@ public class GameManager : MonoBehaviour
         {
             serverDateTime = localDate;
         }
-        starTimerThread();
+        startTimerThread();
     }
 
-    private void starTimerThread()
+    private void startTimerThread()
     {
         if (masterTimer != null)
         {
