@@ -39,7 +39,7 @@ public class StateData{
 	{
 		List<int> ints = new List<int> (64);
 		for (int i = 0; i < 64; i++) {
-			ints .Add( (int)sbytes [i]);
+			ints .Add( sbytes [i]);
 		}
 		return ints;
 	}

@@ -177,7 +177,7 @@ public class GameManager : MonoBehaviour
     {
         if (SecurityManager.HasKeyValue("IOS_LIVE"))
         {
-            iOS_live = SecurityManager.RetrieveInt("IOS_LIVE") == 1 ? true : false;
+            iOS_live = SecurityManager.RetrieveInt("IOS_LIVE") == 1;
         }
         else
         {
@@ -342,10 +342,10 @@ public class GameManager : MonoBehaviour
                         {
                             if(get_liveState())
                             {
-                                if (UnityEngine.PlayerPrefs.HasKey(SecurityManager.Encrypt(("PlayerID"))))
+                                if (UnityEngine.PlayerPrefs.HasKey(SecurityManager.Encrypt("PlayerID")))
                                 {
                                     ChangeState(AuthState.loading);
-                                    string tmpText = UnityEngine.PlayerPrefs.GetString(SecurityManager.Encrypt(("PlayerID")));
+                                    string tmpText = UnityEngine.PlayerPrefs.GetString(SecurityManager.Encrypt("PlayerID"));
                                     if (SecurityManager.Decrypt(tmpText) == MSISDN)
                                     {
                                         uiControl.existingUserID.text = SecurityManager.Decrypt(tmpText);
@@ -394,7 +394,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                UnityEngine.PlayerPrefs.SetString(SecurityManager.Encrypt(("PlayerID")), SecurityManager.Encrypt(userID));
+                UnityEngine.PlayerPrefs.SetString(SecurityManager.Encrypt("PlayerID"), SecurityManager.Encrypt(userID));
                 ChangeState(AuthState.loading);
                 GameSparkManager.instance.Authenticate(userID);
             }
@@ -412,7 +412,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                UnityEngine.PlayerPrefs.SetString(SecurityManager.Encrypt(("PlayerID")), SecurityManager.Encrypt(userID));
+                UnityEngine.PlayerPrefs.SetString(SecurityManager.Encrypt("PlayerID"), SecurityManager.Encrypt(userID));
                 ChangeState(AuthState.loading);
                 GameSparkManager.instance.Authenticate(userID, pass);
             }
@@ -430,7 +430,7 @@ public class GameManager : MonoBehaviour
             }
             else
             {
-                UnityEngine.PlayerPrefs.SetString(SecurityManager.Encrypt(("PlayerID")), SecurityManager.Encrypt(userID));
+                UnityEngine.PlayerPrefs.SetString(SecurityManager.Encrypt("PlayerID"), SecurityManager.Encrypt(userID));
                 ChangeState(AuthState.loading);
 
                 GameSparkManager.instance.Registration(displayName, userID, division);
@@ -559,7 +559,6 @@ public class GameManager : MonoBehaviour
     }
 
     public static string GetLocalDateTimeFromLong(long secs) {
-        epoch.AddSeconds(secs);
         return epoch.AddSeconds(secs).AddHours(6).ToLongDateString() + " " + epoch.AddSeconds(secs).AddHours(6).ToLongTimeString();
     }
 
@@ -697,7 +696,6 @@ public class GameManager : MonoBehaviour
     }
     #endregion
 
-    #region NEW
     public void OnDisable()
     {    
         if (masterTimer != null)
@@ -757,8 +755,6 @@ public class GameManager : MonoBehaviour
             }
         }
     }
-    #endregion
-
     #endregion
     public enum AuthState
     {

@@ -968,7 +968,6 @@ public class UIController : MonoBehaviour
             opponentPlayerImg = blackTurnSprite;
             p1TimerTxt.color = Color.black;
             cpTextp1.color = Color.black;
-            opponentPlayerImg = blackTurnSprite;
             p2TimerTxt.color = Color.white;
             cpTextp2.color = Color.white;
         }
@@ -977,7 +976,6 @@ public class UIController : MonoBehaviour
             opponentPlayerImg = whiteTurnSprite;
             p1TimerTxt.color = Color.white;
             cpTextp1.color = Color.white;
-            opponentPlayerImg = whiteTurnSprite;
             p2TimerTxt.color = Color.black;
             cpTextp2.color = Color.black;
         }
