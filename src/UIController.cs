@@ -1155,8 +1155,8 @@ public class UIController : MonoBehaviour
     /// and ±6 are ignored. Each captured piece type lights its slot and shows a running count.
     /// </summary>
     public void SetDeadPiecesUI(List<sbyte> dcp) {
-        int wpc, wqc, wbc, wkc, bpc, bqc, bbc, bkc;
-        wpc = wqc = wbc = wkc = bpc = bqc = bbc = bkc = 0;
+        int wpc, wnc, wbc, wrc, bpc, bnc, bbc, brc;
+        wpc = wnc = wbc = wrc = bpc = bnc = bbc = brc = 0;
         // Hides every slot first so pieces left over from the previous call don't stay visible.
         // This loop assumes the black panel has at least as many children as the white one.
         if (WDeadPcsPanel != null) {
@@ -1182,16 +1182,14 @@ public class UIController : MonoBehaviour
                     WDeadPcsPanel.transform.GetChild(2).GetChild(1).GetChild(0).GetComponent<Text>().text = wbc.ToString();
                 break;
                 case 3://W Knight
-                    // The counter names don't match the pieces, but each counter is only used for
-                    // its own case, so the counts shown stay correct.
-                    wqc ++;
+                    wnc ++;
                     WDeadPcsPanel.transform.GetChild(1).gameObject.SetActive(true);
-                    WDeadPcsPanel.transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = wqc.ToString();
+                    WDeadPcsPanel.transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = wnc.ToString();
                 break;
                 case 2://W Rook
-                    wkc ++;
+                    wrc ++;
                     WDeadPcsPanel.transform.GetChild(3).gameObject.SetActive(true);
-                    WDeadPcsPanel.transform.GetChild(3).GetChild(1).GetChild(0).GetComponent<Text>().text = wkc.ToString();
+                    WDeadPcsPanel.transform.GetChild(3).GetChild(1).GetChild(0).GetComponent<Text>().text = wrc.ToString();
                 break;
                 case 1://W Pawn
                     wpc ++;
@@ -1204,14 +1202,14 @@ public class UIController : MonoBehaviour
                     BDeadPcsPanel.transform.GetChild(0).GetChild(1).GetChild(0).GetComponent<Text>().text = bpc.ToString();
                 break;
                 case -2://B Rook
-                    bkc ++;
+                    brc ++;
                     BDeadPcsPanel.transform.GetChild(3).gameObject.SetActive(true);
-                    BDeadPcsPanel.transform.GetChild(3).GetChild(1).GetChild(0).GetComponent<Text>().text = bkc.ToString();
+                    BDeadPcsPanel.transform.GetChild(3).GetChild(1).GetChild(0).GetComponent<Text>().text = brc.ToString();
                 break;
                 case -3://B Knight
-                    bqc ++;
+                    bnc ++;
                     BDeadPcsPanel.transform.GetChild(1).gameObject.SetActive(true);
-                    BDeadPcsPanel.transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = bqc.ToString();
+                    BDeadPcsPanel.transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<Text>().text = bnc.ToString();
                 break;
                 case -4://B Bishop
                     bbc ++;
